@@ -41,7 +41,7 @@ namespace BelveVel
 			StonePos stStone;
 			FileStream fs;
 			try {
-				fs = new FileStream(strFileName, FileMode.Open);
+				fs = new FileStream(strFileName, FileMode.Open, FileAccess.Read);
 			}
 			catch (System.Exception) {
 				MessageBox.Show("SGFファイルのオープンに失敗", "Contoso謹製", MessageBoxButtons.OK, MessageBoxIcon.Stop);
@@ -76,7 +76,7 @@ namespace BelveVel
 						}
 						else if (iRead == 'S') {
 							// iB = 1 makes the next B or W letter be skipped, so letters inside
-							// names like SS, PB, PW, OB, OW or TB are not taken as moves.
+							// names like SS, PB, PW, OB, OW, TB, AB or LB are not taken as moves.
 							iB = 1;	// SS
 						}
 						else {
@@ -96,13 +96,13 @@ namespace BelveVel
 						iRead = br.Read();
 						if (iRead == 'M') {
 							iRead = br.Read();
-							iRead = br.Read();
-							// Komi is read as one digit, a skipped point and one decimal: "6.5"
-							// gives 6 + 5/10.0 = 6.5.
-							m_dKomi = iRead - '0';
-							iRead = br.Read();
-							iRead = br.Read();
-							m_dKomi += (iRead - '0') / 10.0;
+							// Komi is read up to the closing bracket: "6.5", "7" and "-6.5" each give
+							// their own value.
+							string strKomi = "";
+							while ((iRead = br.Read()) != ']' && iRead != -1) {
+								strKomi += (char)iRead;
+							}
+							double.TryParse(strKomi, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out m_dKomi);
 						}
 					}
 					else if (iRead == 'P') {
@@ -136,7 +136,7 @@ namespace BelveVel
 							iB = 0;
 						}
 					}
-					else if (iRead == 'O' || iRead == 'T') {
+					else if (iRead == 'O' || iRead == 'T' || iRead == 'A' || iRead == 'L') {
 						iB = 1;
 					}
 					else {

@@ -19,8 +19,8 @@ namespace BelveVel.Tests
 			return proc;
 		}
 
-		// Closes the message box that the call opens and returns its caption.
-		static string BoxCaption(Func<int> call)
+		// Closes any message box that the call opens and returns its caption.
+		static string BoxCaption(Func<int> call, int iExpected = 0)
 		{
 			string strCaption = null;
 			Timer timer = new Timer { Interval = 200 };
@@ -31,15 +31,24 @@ namespace BelveVel.Tests
 				}
 			};
 			timer.Start();
-			Assert.Equal(0, call());
-			timer.Stop();
+			try {
+				Assert.Equal(iExpected, call());
+			}
+			finally {
+				timer.Stop();
+			}
 			return strCaption;
 		}
 
 		[Fact]
 		public void OpenStoresPlacedStonesOnly()
 		{
-			Open(Game, 3);
+			string strFile = Path.GetTempFileName();
+			File.WriteAllText(strFile, Game);
+			using (new FileStream(strFile, FileMode.Open, FileAccess.Read, FileShare.Read)) {
+				Assert.Null(BoxCaption(() => new StoneProc().OpenSGF(strFile), 3));
+			}
+			File.Delete(strFile);
 		}
 
 		[Fact]
@@ -49,6 +58,9 @@ namespace BelveVel.Tests
 			Assert.Equal(19, proc.GetBanSize());
 			Assert.Equal(2, proc.GetHandi());
 			Assert.Equal(6.5, proc.GetKomi());
+			proc = Open("(;KM[-7]HA[3];B[aa])", 1);
+			Assert.Equal(-7, proc.GetKomi());
+			Assert.Equal(3, proc.GetHandi());
 		}
 
 		[Fact]
@@ -59,11 +71,13 @@ namespace BelveVel.Tests
 		}
 
 		[Fact]
-		public void NineBoardAndTerritoryLetters()
+		public void NineBoardAndPropertyLetters()
 		{
 			StoneProc proc = Open("(;SZ[9]TB[aa]TW[bb]OW[1];W[ab])", 1);
 			Assert.Equal(9, proc.GetBanSize());
 			Assert.Equal(100, proc.GetPos(0));
+			proc = Open("(;HA[2]AB[pd][dp]LB[dd:A];W[dc];B[qq])", 2);
+			Assert.Equal(203, proc.GetPos(0));
 		}
 
 		[Fact]
