@@ -37,7 +37,7 @@ namespace BelveVel
 			int iSetStoneCount = 0;
 			int iRead;
             int iTmp;
-			int iErrorCount = 0;
+			int iLoopCount = 0;
 			StonePos stStone;
 			FileStream fs;
 			try {
@@ -50,10 +50,10 @@ namespace BelveVel
 			BinaryReader br = new BinaryReader(fs);
 			try {
 				while (true) {
-					// Caps the scan at 10000 reads; a longer file is cut off, and end of file ends
-					// the loop through the exception caught below.
-					iErrorCount++;
-					if (iErrorCount > 10000) {
+					// Caps the scan at 10000 passes; a longer file is cut off, and past its end
+					// Read returns -1 until the cap is reached.
+					iLoopCount++;
+					if (iLoopCount > 10000) {
 						break;
 					}
 					iRead = br.Read();
