@@ -164,12 +164,9 @@ namespace BelveVel
 			StonePos	stStone;
 			stStone = (StonePos)(m_astStone[iNo]);
 
-			int x = stStone.x;
-			int y = stStone.y;
-
 			// Packs the move as y*100 + x with 0-based columns from 'a': "dc" gives 2*100 + 3 =
 			// 203.
-			return(y * 100 + x);
+			return(stStone.y * 100 + stStone.x);
 		}
         
 		public int GetHandi()
